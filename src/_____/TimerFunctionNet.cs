@@ -1,0 +1,40 @@
+using System;
+using System.Net.Sockets;
+namespace 传感器监控软件 {
+    public class TimerFunctionNet : TimerFunction {
+
+        public CmdAskandAnswerNet Cmdnet { get; set; }
+
+
+        public TimerFunctionNet(ref CmdAskandAnswerNet icmdnet, string strIP, int intPort, string strAdd) {
+
+                if (icmdnet == null || icmdnet.Ipaddress != strIP || icmdnet.Port != intPort)
+                {
+                    Cmdnet = new CmdAskandAnswerNet(strIP, intPort);
+                    Cmdnet.Dizhima = UInt16.Parse(strAdd);
+                    icmdnet = Cmdnet;
+                }
+                else
+                {
+                    Cmdnet = icmdnet;
+                    Cmdnet.Dizhima = UInt16.Parse(strAdd);
+                }
+       
+        }
+
+        /// <summary>
+        /// 获取指定gongneng的值
+        /// </summary>
+        /// <param name="gn">功能类，包括获取指令的方式等</param>
+        /// <returns></returns>
+        public override CommandAnswer GetAnswerFromCard(xmlclass000.Gongneng gn)
+        {
+            Cmdnet.Gn = gn;
+            return Cmdnet.WriteandRead();//省去判断是否有应答的值
+        }
+
+        public override string WriteandRead(string inputStr) {
+            return Cmdnet.WriteandRead(inputStr);
+        }
+    }
+}
