@@ -9,6 +9,7 @@ namespace 传感器监控软件
         {
             dizhima = idizhima;
             rlyProp = irlyProp;
+            rlyProp.jidianqi = ijidianji;
         }
         public override byte[] mingling()
         {
