@@ -9,7 +9,7 @@ namespace 传感器监控软件
         static void Main()
         {
             Application.EnableVisualStyles();
-            Application.Run(new Form { Text = "传感器监控软件" });
+            Application.Run(new MainForm());
         }
     }
 }

@@ -1,7 +1,5 @@
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Xml.Serialization;
 using xmlclass000;
 using Xunit;
 using 传感器监控软件;
@@ -58,9 +56,7 @@ namespace SensorMonitor.Tests
         [Fact]
         public void ShippedFunctionListLoads()
         {
-            INFO info;
-            using (var file = File.OpenRead("Gongneng.xml"))
-                info = (INFO)new XmlSerializer(typeof(INFO)).Deserialize(file);
+            INFO info = SensorTests.LoadInfo();
             Assert.InRange(info.listGongneng.Count, 6, 9);
             Assert.Contains(info.listGongneng, g => g.sName == "Wind Direction" && g.unit == "-");
             Assert.Equal(info.listGongneng.Count, info.listGongneng.Select(g => g.cmdaddress).Distinct().Count());

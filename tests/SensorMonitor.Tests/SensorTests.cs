@@ -96,12 +96,12 @@ namespace SensorMonitor.Tests
         }
 
         [Fact]
-        public void ConfigurationModeInAtPowerOnAndOut()
+        public async Task ConfigurationModeInAtPowerOnAndOut()
         {
             Task<CanshuOutput> enter = Task.Run(() => Run(new IFactoryPeizhiIn(), new CanshuInput { dizhimaAdd = 1 }));
             Thread.Sleep(300);
             Process.Start("kill", "-USR1 " + Environment.GetEnvironmentVariable("SENSOR_PID")).WaitForExit();
-            Assert.True(enter.Result.isSuccess);
+            Assert.True((await enter).isSuccess);
             Assert.True(Run(new IFactoryPeizhiOut(), new CanshuInput { dizhimaAdd = 1 }).isSuccess);
         }
 
