@@ -110,12 +110,18 @@ namespace 传感器监控软件
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
-            using (var file = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Gongneng.xml")))
-                info = (INFO)new XmlSerializer(typeof(INFO)).Deserialize(file);
+            info = LoadInfo();
             for (int i = 0; i < info.listGongneng.Count; i++)
                 groupBox_GongNeng.Controls.Add(new CheckBox { Text = info.listGongneng[i].sName, Location = new Point(10 + i % 2 * 190, 20 + i / 2 * 24), Width = 180 });
             groupBox_GongNeng.Height = 30 + (info.listGongneng.Count + 1) / 2 * 24;
             ShowHelp.updateComItem(cobx_Port, SerialPort.GetPortNames());
+        }
+
+        /// <summary>读入程序旁的功能列表 Gongneng.xml</summary>
+        internal static INFO LoadInfo()
+        {
+            using (var file = File.OpenRead(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Gongneng.xml")))
+                return (INFO)new XmlSerializer(typeof(INFO)).Deserialize(file);
         }
 
         T Add<T>(T control, int x, int y, int width, string text = null) where T : Control
@@ -209,7 +215,6 @@ namespace 传感器监控软件
             foreach (Gongneng gn in GNSelected)
             {
                 CommandAnswer answer = timerFunction.GetAnswerFromCard(gn);
-                txt_Log.Select(0, 0);//Mono: after Text is set, updateICON's trimming of the log selects nothing without this
                 ShowHelp.updateICON(tabControl_Shishi, answer.Youxiao ? Color.Blue : Color.Red, txt_Log, answer, gn);
                 if (answer.Youxiao)
                     WriteLog.Write(DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss") + " " + gn.sName + ":" + answer.StrValue + (gn.unit == "-" ? "" : gn.unit));

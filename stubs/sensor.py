@@ -23,7 +23,7 @@ def crc16(data):
 
 
 def frame(*parts):
-    data = b"".join(bytes(p) if isinstance(p, (list, bytes)) else bytes([p]) for p in parts)
+    data = b"".join(p if isinstance(p, bytes) else bytes([p]) for p in parts)
     return data + crc16(data)
 
 

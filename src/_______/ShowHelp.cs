@@ -169,6 +169,7 @@ namespace 传感器监控软件
             {
                 int one = textbox.GetFirstCharIndexFromLine(textbox.Lines.GetUpperBound(0) - 1);
                 int two = textbox.GetFirstCharIndexFromLine(textbox.Lines.GetUpperBound(0));
+                textbox.Select(0, 0);//Mono: once Text has been set, the next Select selects nothing without this
                 textbox.Select(one, two);
                 textbox.SelectedText = "";
             }

@@ -16,7 +16,7 @@ namespace SensorMonitor.Tests
             using (var form = new MainForm())
             {
                 form.Show();
-                Assert.Equal(SensorTests.LoadInfo().listGongneng.Select(g => g.sName), form.groupBox_GongNeng.Controls.OfType<CheckBox>().Select(c => c.Text));
+                Assert.Equal(MainForm.LoadInfo().listGongneng.Select(g => g.sName), form.groupBox_GongNeng.Controls.OfType<CheckBox>().Select(c => c.Text));
                 form.Close();
             }
         }

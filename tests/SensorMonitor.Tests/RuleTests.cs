@@ -56,7 +56,7 @@ namespace SensorMonitor.Tests
         [Fact]
         public void ShippedFunctionListLoads()
         {
-            INFO info = SensorTests.LoadInfo();
+            INFO info = MainForm.LoadInfo();
             Assert.InRange(info.listGongneng.Count, 6, 9);
             Assert.Contains(info.listGongneng, g => g.sName == "Wind Direction" && g.unit == "-");
             Assert.Equal(info.listGongneng.Count, info.listGongneng.Select(g => g.cmdaddress).Distinct().Count());

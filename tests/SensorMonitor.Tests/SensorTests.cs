@@ -1,14 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
-using System.IO;
 using System.IO.Ports;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
 using xmlclass000;
 using Xunit;
 using 传感器监控软件;
@@ -26,12 +24,6 @@ namespace SensorMonitor.Tests
         public SensorTests() => sp.Open();
 
         public void Dispose() => sp.Close();
-
-        internal static INFO LoadInfo()
-        {
-            using (var file = File.OpenRead("Gongneng.xml"))
-                return (INFO)new XmlSerializer(typeof(INFO)).Deserialize(file);
-        }
 
         CanshuOutput Run(IFactory factory, CanshuInput input)
         {
@@ -65,7 +57,7 @@ namespace SensorMonitor.Tests
         [Fact]
         public void EnabledFunctionsSetAndReadBack()
         {
-            List<Gongneng> chosen = LoadInfo().listGongneng.Where(g => g.sName == "Wind Direction" || g.sName == "Rainfall").ToList();
+            List<Gongneng> chosen = MainForm.LoadInfo().listGongneng.Where(g => g.sName == "Wind Direction" || g.sName == "Rainfall").ToList();
             Assert.True(Run(new IFactorySetGN(), new CanshuInput { dizhimaAdd = 1, gongnengs = chosen }).isSuccess);
             Assert.Equal(chosen.Select(g => int.Parse(g.cmdaddress)), Run(new IFactoryGetGN(), new CanshuInput { dizhimaAdd = 1 }).listInt);
         }
@@ -120,7 +112,7 @@ namespace SensorMonitor.Tests
         [Fact]
         public void ValueReadOverSerial()
         {
-            Gongneng temperature = LoadInfo().listGongneng.First(g => g.sName == "Temperature");
+            Gongneng temperature = MainForm.LoadInfo().listGongneng.First(g => g.sName == "Temperature");
             TimerFunction timer = new TimerFunctionCom(new CmdAskandAnswerCOM(sp), "1");
             Assert.Equal("23.5", timer.GetAnswerFromCard(temperature).StrValue);
         }
@@ -131,7 +123,7 @@ namespace SensorMonitor.Tests
             CmdAskandAnswerNet net = null;
             var timer = new TimerFunctionNet(ref net, "127.0.0.1", TcpPort, "1");
             Assert.True(net.serverState());
-            Assert.Equal("23.5", timer.GetAnswerFromCard(LoadInfo().listGongneng.First(g => g.sName == "Temperature")).StrValue);
+            Assert.Equal("23.5", timer.GetAnswerFromCard(MainForm.LoadInfo().listGongneng.First(g => g.sName == "Temperature")).StrValue);
             Assert.Equal("AT+VER?", timer.WriteandRead("AT+VER?"));
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
