@@ -23,10 +23,10 @@ namespace 传感器监控软件
         readonly ComboBox comboBox_GongNengLiebiao = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList };
         internal readonly TabControl tabControl_Shishi = new TabControl();
         readonly TextBox txt_Log = new TextBox { Multiline = true, WordWrap = false, ScrollBars = ScrollBars.Both };
-        readonly TextBox txt_Address = new TextBox { Text = "1" };
+        internal readonly TextBox txt_Address = new TextBox { Text = "1" };
         readonly TextBox txt_IP = new TextBox { Text = "127.0.0.1" };
         readonly TextBox txt_Port = new TextBox { Text = "5001" };
-        readonly TextBox txt_AddressNew = new TextBox();
+        internal readonly TextBox txt_AddressNew = new TextBox();
         readonly TextBox txt_Time = new TextBox();
         readonly TextBox txt_K = new TextBox();
         readonly TextBox txt_B = new TextBox();
@@ -241,11 +241,17 @@ namespace 传感器监控软件
             return Valid(result);
         }
 
-        string SetAddress()
+        internal string SetAddress()
         {
             bool isSuccess = Run(new IFactorySetAdd(), dizhimaAddNew: ushort.Parse(txt_AddressNew.Text)).isSuccess;
             if (isSuccess)
+            {
                 txt_Address.Text = txt_AddressNew.Text;
+                if (timerFunction is TimerFunctionCom)//the polling object asks the address it was made with
+                    timerFunction = new TimerFunctionCom(new CmdAskandAnswerCOM(sp), txt_Address.Text) { IsTimerEnable = timer.Enabled };
+                else if (timerFunction is TimerFunctionNet)
+                    timerFunction = new TimerFunctionNet(ref cmdNet, cmdNet.Ipaddress, cmdNet.Port, txt_Address.Text) { IsTimerEnable = timer.Enabled };
+            }
             return Done(isSuccess);
         }
 
@@ -265,17 +271,21 @@ namespace 传感器监控软件
             return answer.Youxiao ? answer.RtnValue.ToString("f3") + " V" : "failed (no valid reply)";
         }
 
-        string ReadCalibration()
+        internal string ReadCalibration()
         {
             JZCanshu jz = Run(new IFactoryGetJZ()).jzCanshu;
+            if (jz.Equals(default(JZCanshu)))
+                return "failed (no valid reply or k = b = 0)";
             txt_K.Text = jz.k.ToString();
             txt_B.Text = jz.b.ToString();
             return "k = " + jz.k + ", b = " + jz.b;
         }
 
-        string ReadBlock()
+        internal string ReadBlock()
         {
             object rlyProp = Run(new IFactoryGetGNDetails()).rlyProp;
+            if (rlyProp.Equals(default(RLYProp)))
+                return "failed (no valid reply or an all-zero block)";
             foreach (string field in RlyFields)
                 rlyBoxes[field].Text = typeof(RLYProp).GetField(field).GetValue(rlyProp).ToString();
             return string.Join(", ", RlyFields.Select(f => f + " = " + rlyBoxes[f].Text));

@@ -73,7 +73,7 @@ class Sensor:
             return frame(to, 3, len(data), data)
         if fc == 6 and reg == 0x0F:
             self.address = body[1]
-            return frame(self.address, 6, 1, self.address)
+            return frame(to, 6, be(reg, 2), body)
         if fc == 6 and reg == 0x10:
             self.time = int.from_bytes(body, "big")
             return frame(to, 6, be(reg, 2), body)
@@ -159,6 +159,9 @@ class TcpHandler(socketserver.BaseRequestHandler):
             reply = data  # text that is not a frame comes back as it came
         if reply:
             self.request.sendall(reply)
+        else:
+            self.request.settimeout(None)
+            self.request.recv(1)  # a silent sensor: the converter keeps the connection open until the client closes it
 
 
 def main():

@@ -96,6 +96,7 @@ namespace 传感器监控软件
             try
             {
                 TcpClient tcpClient = new TcpClient();
+                tcpClient.ReceiveTimeout = 1000;
                 tcpClient.Connect(ipaddress, port);
                 NetworkStream newWork = tcpClient.GetStream();
 

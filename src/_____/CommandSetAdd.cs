@@ -28,7 +28,7 @@ namespace 传感器监控软件
 
             if (!CRC16Cls.isCRC16(ReceivedData))
                 return false;
-            if (ReceivedData[1].ToString("X2")=="06" && ReceivedData.Length==6)
+            if (ReceivedData[1].ToString("X2")=="06" && ReceivedData.Length==8)
             {
  
                 return true;

@@ -8,7 +8,7 @@ namespace 传感器监控软件 {
         public byte OldDizhi { get; set; } = 1;
         public CommandSetTime(ushort ioldDizhi = 1, uint icaijiTime = 1) {
             OldDizhi = (byte)ioldDizhi;
-            caijiTime = (byte)icaijiTime;
+            caijiTime = (ushort)icaijiTime;
         }
 
         public byte[] mingling() {

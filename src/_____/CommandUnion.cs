@@ -28,7 +28,7 @@ namespace 传感器监控软件
                 Thread.Sleep(sleeptime);
 
                 byte[] buffer = new byte[sp.BytesToRead];
-                sp.Read(buffer, 0, buffer.Length);
+                if (buffer.Length > 0) sp.Read(buffer, 0, buffer.Length);//Mono: a read of 0 bytes waits for data
                 Console.WriteLine(Encoding.Default.GetString(buffer));
 
                 return buffer;
@@ -247,7 +247,7 @@ namespace 传感器监控软件
                         return false;
                     Thread.Sleep(100);
                     byte[] buffer = new byte[sp.BytesToRead];
-                    sp.Read(buffer, 0, buffer.Length);
+                    if (buffer.Length > 0) sp.Read(buffer, 0, buffer.Length);//Mono: a read of 0 bytes waits for data
 
                     Console.WriteLine(Encoding.Default.GetString(buffer));
                     if (buffer.Length != 0)

@@ -4,9 +4,11 @@ namespace 传感器监控软件 {
     public class TimerFunctionNet : TimerFunction {
 
         public CmdAskandAnswerNet Cmdnet { get; set; }
+        ushort dizhima;//the connection may be shared with other instances, each keeps its own device address
 
 
         public TimerFunctionNet(ref CmdAskandAnswerNet icmdnet, string strIP, int intPort, string strAdd) {
+                dizhima = UInt16.Parse(strAdd);
 
                 if (icmdnet == null || icmdnet.Ipaddress != strIP || icmdnet.Port != intPort)
                 {
@@ -30,6 +32,7 @@ namespace 传感器监控软件 {
         public override CommandAnswer GetAnswerFromCard(xmlclass000.Gongneng gn)
         {
             Cmdnet.Gn = gn;
+            Cmdnet.Dizhima = dizhima;
             return Cmdnet.WriteandRead();//省去判断是否有应答的值
         }
 

@@ -29,15 +29,40 @@ namespace SensorMonitor.Tests
                 form.Show();
                 form.cobx_Port.Text = SensorTests.SerialPath;
                 form.OpenSerialPort();
-                form.groupBox_GongNeng.Controls.OfType<CheckBox>().First(c => c.Text == "Temperature").Checked = true;
-                form.StartMonitoring();
-                Label value = form.tabControl_Shishi.TabPages[0].Controls[0].Controls.OfType<Label>().Single();
-                for (int i = 0; i < 100 && !value.Text.StartsWith("23.5"); i++)
+                form.txt_AddressNew.Text = "5";
+                Assert.Equal("done", form.SetAddress());
+                try
                 {
-                    Application.DoEvents();
-                    Thread.Sleep(50);
+                    form.groupBox_GongNeng.Controls.OfType<CheckBox>().First(c => c.Text == "Temperature").Checked = true;
+                    form.StartMonitoring();
+                    Label value = form.tabControl_Shishi.TabPages[0].Controls[0].Controls.OfType<Label>().Single();
+                    for (int i = 0; i < 100 && !value.Text.StartsWith("23.5"); i++)
+                    {
+                        Application.DoEvents();
+                        Thread.Sleep(50);
+                    }
+                    Assert.Equal("23.5℃", value.Text);
                 }
-                Assert.Equal("23.5℃", value.Text);
+                finally
+                {
+                    form.txt_AddressNew.Text = "1";
+                    form.SetAddress();
+                }
+                form.Close();
+            }
+        }
+
+        [Fact]
+        public void ReadingsWithoutAValidReplySayFailed()
+        {
+            using (var form = new MainForm())
+            {
+                form.Show();
+                form.cobx_Port.Text = SensorTests.SerialPath;
+                form.OpenSerialPort();
+                form.txt_Address.Text = "9";
+                Assert.StartsWith("failed", form.ReadCalibration());
+                Assert.StartsWith("failed", form.ReadBlock());
                 form.Close();
             }
         }

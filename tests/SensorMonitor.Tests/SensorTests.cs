@@ -19,7 +19,7 @@ namespace SensorMonitor.Tests
     {
         internal static readonly string SerialPath = Environment.GetEnvironmentVariable("SENSOR_SERIAL") ?? "/dev/ttyUSB0";
         internal static readonly int TcpPort = int.Parse(Environment.GetEnvironmentVariable("SENSOR_TCP_PORT") ?? "5001");
-        readonly SerialPort sp = new SerialPort(SerialPath, 9600, Parity.None, 8, StopBits.One) { ReadTimeout = 1000 };
+        readonly SerialPort sp = new SerialPort(SerialPath, 9600, Parity.None, 8, StopBits.One);
 
         public SensorTests() => sp.Open();
 
@@ -52,6 +52,7 @@ namespace SensorMonitor.Tests
         {
             Assert.True(Run(new IFactorySetTime(), new CanshuInput { dizhimaAdd = 1, caijiTime = 30 }).isSuccess);
             Assert.Equal("30", Run(new IFactoryGetTime(), new CanshuInput()).strResult);
+            Assert.Equal(new byte[] { 1, 0x2C }, new CommandSetTime(1, 300).mingling().Skip(4).Take(2));
         }
 
         [Fact]
@@ -98,15 +99,19 @@ namespace SensorMonitor.Tests
         }
 
         [Fact]
-        public void ConfigurationModeWithoutBannerFails()
+        public async Task ConfigurationModeWithoutBannerFails()
         {
-            Assert.False(Run(new IFactoryPeizhiIn(), new CanshuInput { dizhimaAdd = 1 }).isSuccess);
+            Task<CanshuOutput> enter = Task.Run(() => Run(new IFactoryPeizhiIn(), new CanshuInput { dizhimaAdd = 1 }));
+            Assert.Same(enter, await Task.WhenAny(enter, Task.Delay(3000)));
+            Assert.False((await enter).isSuccess);
         }
 
         [Fact]
-        public void CommandToAbsentAddressFailsCleanly()
+        public async Task CommandToAbsentAddressFailsCleanly()
         {
-            Assert.Equal("", Run(new IFactoryGetID(), new CanshuInput { dizhimaAdd = 9 }).strResult);
+            Task<CanshuOutput> read = Task.Run(() => Run(new IFactoryGetID(), new CanshuInput { dizhimaAdd = 9 }));
+            Assert.Same(read, await Task.WhenAny(read, Task.Delay(3000)));
+            Assert.Equal("", (await read).strResult);
         }
 
         [Fact]
@@ -118,12 +123,17 @@ namespace SensorMonitor.Tests
         }
 
         [Fact]
-        public void NetworkConnectReadAndTextCommand()
+        public async Task NetworkConnectReadAndTextCommand()
         {
             CmdAskandAnswerNet net = null;
             var timer = new TimerFunctionNet(ref net, "127.0.0.1", TcpPort, "1");
+            var absent = new TimerFunctionNet(ref net, "127.0.0.1", TcpPort, "9");
             Assert.True(net.serverState());
-            Assert.Equal("23.5", timer.GetAnswerFromCard(MainForm.LoadInfo().listGongneng.First(g => g.sName == "Temperature")).StrValue);
+            Gongneng temperature = MainForm.LoadInfo().listGongneng.First(g => g.sName == "Temperature");
+            Assert.Equal("23.5", timer.GetAnswerFromCard(temperature).StrValue);
+            Task<CommandAnswer> silent = Task.Run(() => absent.GetAnswerFromCard(temperature));
+            Assert.Same(silent, await Task.WhenAny(silent, Task.Delay(3000)));
+            Assert.False((await silent).Youxiao);
             Assert.Equal("AT+VER?", timer.WriteandRead("AT+VER?"));
 
             var listener = new TcpListener(IPAddress.Loopback, 0);
