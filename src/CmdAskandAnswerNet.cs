@@ -69,7 +69,6 @@ namespace 传感器监控软件
 
                 if (newWork.CanWrite)
                 {
-                    List<byte> zhiling = new List<byte>();
                     byte[] bufferOfData = new byte[1];
                     newWork.Write(bufferOfData, 0, bufferOfData.Length);
                     newWork.Close();
@@ -110,7 +109,7 @@ namespace 传感器监控软件
 
                     CmdBuffer = new byte[100];
                     bufferSize = newWork.Read(CmdBuffer, 0, CmdBuffer.Length);
-                    CommandAnswer cmdrecver = new CommandAnswer(CmdBuffer.Skip(0).Take(bufferSize).ToArray(), gn);
+                    CommandAnswer cmdrecver = new CommandAnswer(CmdBuffer.Take(bufferSize).ToArray(), gn);
 
                     newWork.Close();
                     tcpClient.Close();

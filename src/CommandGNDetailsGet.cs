@@ -39,7 +39,6 @@ namespace 传感器监控软件
 
             byte[] data = { (byte)dizhima, 0x03, byteaddressID[0], byteaddressID[1], 0x00, 0x0D };
             data = DataConvert.dataandCRC16(data, data.Length);
-            string receiveData = DataConvert.byteToHexStr(data);
 
             return data;
         }
@@ -47,10 +46,6 @@ namespace 传感器监控软件
         public RLYProp jiexi(byte[] ReceivedData)
         {
 
-
-            string ReceivedDatastr = DataConvert.byteToHexStr(ReceivedData);
-
-            List<int> result = new List<int>();
 
             if (!CRC16Cls.isCRC16(ReceivedData)) return new RLYProp();
             if (ReceivedData[1] == 0x03 && ReceivedData[2] == 0x1A&&ReceivedData.Length>30)

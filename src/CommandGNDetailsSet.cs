@@ -51,7 +51,6 @@ namespace 传感器监控软件
             
 
             data = DataConvert.dataandCRC16(data, data.Length);
-            string receiveData = DataConvert.byteToHexStr(data);
 
             return data;
         }

@@ -17,8 +17,7 @@ namespace 传感器监控软件 {
                 ReceivedData[1].ToString("X2") == "03" &&
                 ReceivedData[2].ToString("X2") == "01" &&
                 ReceivedData.Length == 6) {
-                int value = Convert.ToInt32(ReceivedData[3].ToString());
-                return (value).ToString();
+                return ReceivedData[3].ToString();
             }
             return result;
 

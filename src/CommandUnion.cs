@@ -252,7 +252,6 @@ namespace 传感器监控软件
                     Console.WriteLine(Encoding.Default.GetString(buffer));
                     if (buffer.Length != 0)
                     {
-                        string a = Encoding.Default.GetString(buffer);
                         if (Encoding.Default.GetString(buffer).Contains("sta") || Encoding.Default.GetString(buffer).Contains("up"))
                         {
                             return true;

@@ -84,13 +84,11 @@ namespace 传感器监控软件
                     CheckBox ckb = (CheckBox)ctrol;
                     if (ckb.Checked)
                     {
-                        xmlclass000.Gongneng selectGN = new xmlclass000.Gongneng();
                         for (int i = 0; i < ifo.listGongneng.Count; i++)
                         {
                             if (ckb.Text == ifo.listGongneng[i].sName)
                             {
-                                selectGN = ifo.listGongneng[i];
-                                ioGN.Add(selectGN);
+                                ioGN.Add(ifo.listGongneng[i]);
                                 break;
                             }
                         }
@@ -180,8 +178,7 @@ namespace 传感器监控软件
         #region 函数：格式转换 
         private static CommandAnswer fengxiang(CommandAnswer cmdAnswer, xmlclass000.Gongneng gn)
         {
-            double step = cmdAnswer.RtnValue;
-            switch (step)
+            switch (cmdAnswer.RtnValue)
             {
                 case 0:
                     cmdAnswer.StrValue = "North";

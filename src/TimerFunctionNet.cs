@@ -13,13 +13,13 @@ namespace 传感器监控软件 {
                 if (icmdnet == null || icmdnet.Ipaddress != strIP || icmdnet.Port != intPort)
                 {
                     Cmdnet = new CmdAskandAnswerNet(strIP, intPort);
-                    Cmdnet.Dizhima = UInt16.Parse(strAdd);
+                    Cmdnet.Dizhima = dizhima;
                     icmdnet = Cmdnet;
                 }
                 else
                 {
                     Cmdnet = icmdnet;
-                    Cmdnet.Dizhima = UInt16.Parse(strAdd);
+                    Cmdnet.Dizhima = dizhima;
                 }
        
         }
