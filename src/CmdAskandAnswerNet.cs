@@ -65,21 +65,21 @@ namespace 传感器监控软件
                 tcpClient.ReceiveTimeout = 1000;
                 tcpClient.Connect(ipaddress, port);
 
-                NetworkStream newWork = tcpClient.GetStream();
+                NetworkStream networkStream = tcpClient.GetStream();
 
-                if (newWork.CanWrite)
+                if (networkStream.CanWrite)
                 {
                     byte[] bufferOfData = new byte[1];
-                    newWork.Write(bufferOfData, 0, bufferOfData.Length);
-                    newWork.Close();
-                    newWork.Dispose();
+                    networkStream.Write(bufferOfData, 0, bufferOfData.Length);
+                    networkStream.Close();
+                    networkStream.Dispose();
                     tcpClient.Close();
                     return true;
                 }
                 else
                 {
-                    newWork.Close();
-                    newWork.Dispose();
+                    networkStream.Close();
+                    networkStream.Dispose();
                     tcpClient.Close();
                     return false;
                 }
@@ -97,21 +97,21 @@ namespace 传感器监控软件
                 TcpClient tcpClient = new TcpClient();
                 tcpClient.ReceiveTimeout = 1000;
                 tcpClient.Connect(ipaddress, port);
-                NetworkStream newWork = tcpClient.GetStream();
+                NetworkStream networkStream = tcpClient.GetStream();
 
-                if (newWork.CanWrite)
+                if (networkStream.CanWrite)
                 {
                     int bufferSize = 0;
 
                     CommandAsk cmd = new CommandAsk(gn, dizhima);
                     CmdBuffer = cmd.mingling();
-                    newWork.Write(CmdBuffer, 0, CmdBuffer.Length);
+                    networkStream.Write(CmdBuffer, 0, CmdBuffer.Length);
 
                     CmdBuffer = new byte[100];
-                    bufferSize = newWork.Read(CmdBuffer, 0, CmdBuffer.Length);
+                    bufferSize = networkStream.Read(CmdBuffer, 0, CmdBuffer.Length);
                     CommandAnswer cmdrecver = new CommandAnswer(CmdBuffer.Take(bufferSize).ToArray(), gn);
 
-                    newWork.Close();
+                    networkStream.Close();
                     tcpClient.Close();
 
                     return cmdrecver;
@@ -119,7 +119,7 @@ namespace 传感器监控软件
                 }
                 else
                 {
-                    newWork.Close();
+                    networkStream.Close();
                     tcpClient.Close();
                     return new CommandAnswer();
                 }
@@ -138,18 +138,18 @@ namespace 传感器监控软件
                 tcpClient.ReceiveTimeout = 500;
                 tcpClient.SendTimeout = 500;
                 tcpClient.Connect(ipaddress, port);
-                NetworkStream newWork = tcpClient.GetStream();
+                NetworkStream networkStream = tcpClient.GetStream();
 
-                if (newWork.CanWrite)
+                if (networkStream.CanWrite)
                 {
                     int bufferSize = 0;
                     CmdBuffer = Encoding.Default.GetBytes(inputStr);
-                    newWork.Write(CmdBuffer, 0, CmdBuffer.Length);
+                    networkStream.Write(CmdBuffer, 0, CmdBuffer.Length);
                     CmdBuffer = new byte[100];
-                    bufferSize = newWork.Read(CmdBuffer, 0, CmdBuffer.Length);
+                    bufferSize = networkStream.Read(CmdBuffer, 0, CmdBuffer.Length);
                     string str = Encoding.Default.GetString(CmdBuffer, 0, bufferSize);
 
-                    newWork.Close();
+                    networkStream.Close();
                     tcpClient.Close();
 
                     return str;
@@ -157,7 +157,7 @@ namespace 传感器监控软件
                 }
                 else
                 {
-                    newWork.Close();
+                    networkStream.Close();
                     tcpClient.Close();
                     return "";
                 }

@@ -46,10 +46,10 @@ namespace 传感器监控软件
         public override CanshuOutput jiexi()
         {
             CanshuOutput result=new CanshuOutput();
-            CommandSetAdd CommandAdd = new CommandSetAdd(input.dizhimaAdd, input.dizhimaAddNew);
+            CommandSetAdd cmd = new CommandSetAdd(input.dizhimaAdd, input.dizhimaAddNew);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(CommandAdd.mingling(), 500);
-            result.isSuccess = CommandAdd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.isSuccess = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -61,10 +61,10 @@ namespace 传感器监控软件
         {
             CanshuOutput result = new CanshuOutput();
 
-            CommandGetAdd CommandAdd = new CommandGetAdd();
+            CommandGetAdd cmd = new CommandGetAdd();
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(CommandAdd.mingling(), 500);
-            result.strResult = CommandAdd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.strResult = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -76,9 +76,9 @@ namespace 传感器监控软件
         {
             CanshuOutput result = new CanshuOutput();
 
-            CommandSetTime CommandAdd = new CommandSetTime(input.dizhimaAdd, input.caijiTime);
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(CommandAdd.mingling(), 500);
-                result.isSuccess = CommandAdd.jiexi(bufferAnswerAdd1);
+            CommandSetTime cmd = new CommandSetTime(input.dizhimaAdd, input.caijiTime);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                result.isSuccess = cmd.jiexi(bufferAnswer);
          
 
             return result;
@@ -93,8 +93,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandGetTime cmd = new CommandGetTime();
 
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-                 result.strResult= cmd.jiexi(bufferAnswerAdd1);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                 result.strResult= cmd.jiexi(bufferAnswer);
            
             return result;
         }
@@ -107,8 +107,8 @@ namespace 传感器监控软件
              CanshuOutput result = new CanshuOutput();
             CommandAsk cmd=new CommandAsk(input.gongneng,input.dizhimaAdd);
                         
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-                result.answer =new CommandAnswer( bufferAnswerAdd1,input.gongneng);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                result.answer =new CommandAnswer( bufferAnswer,input.gongneng);
             
             return result;
         }
@@ -122,8 +122,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandGNSet cmd = new CommandGNSet(input.dizhimaAdd);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(input.gongnengs), 500);
-            result.isSuccess = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(input.gongnengs), 500);
+            result.isSuccess = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -137,8 +137,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandGNGet cmd = new CommandGNGet(input.dizhimaAdd);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.listInt = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.listInt = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -152,8 +152,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandGNDetailsGet cmd = new CommandGNDetailsGet(input.dizhimaAdd, input.jidianqi);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.rlyProp = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.rlyProp = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -167,8 +167,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandGNDetailsSet cmd = new CommandGNDetailsSet(input.dizhimaAdd, input.jidianqi, input.rlyProp);
             
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.isSuccess = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.isSuccess = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -182,8 +182,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             ComandGetID cmd = new ComandGetID(input.dizhimaAdd);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.strResult = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.strResult = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -196,8 +196,8 @@ namespace 传感器监控软件
 
             CanshuOutput result = new CanshuOutput();
             CommandJZSet cmd = new CommandJZSet(input.dizhimaAdd, input.jzCanshu);
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-                    result.isSuccess = cmd.jiexi(bufferAnswerAdd1);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                    result.isSuccess = cmd.jiexi(bufferAnswer);
  
             return result;
         }
@@ -211,8 +211,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandJZGet cmd = new CommandJZGet(input.dizhimaAdd);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.jzCanshu = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.jzCanshu = cmd.jiexi(bufferAnswer);
             
             return result;
         }
@@ -225,8 +225,8 @@ namespace 传感器监控软件
             CanshuOutput result = new CanshuOutput();
             CommandDianYa cmd = new CommandDianYa(input.dizhimaAdd);
 
-            byte[] bufferAnswerAdd1 = CommandSendandReceive(cmd.mingling(), 500);
-            result.answer = cmd.jiexi(bufferAnswerAdd1);
+            byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+            result.answer = cmd.jiexi(bufferAnswer);
 
             return result;
         }
@@ -270,7 +270,7 @@ namespace 传感器监控软件
             public override CanshuOutput jiexi()
             {
                 CanshuOutput result = new CanshuOutput();
-                CommandPeizhiIN CommandAdd = new CommandPeizhiIN(input.dizhimaAdd);
+                CommandPeizhiIN cmd = new CommandPeizhiIN(input.dizhimaAdd);
 
                 if (!CommandReceiveStartup())
                 {
@@ -283,8 +283,8 @@ namespace 传感器监控软件
 
                 Console.WriteLine(Encoding.Default.GetString(buffer));
 
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(CommandAdd.mingling(), 500);
-                result.isSuccess = CommandAdd.jiexi(bufferAnswerAdd1);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                result.isSuccess = cmd.jiexi(bufferAnswer);
 
 
             
@@ -298,9 +298,9 @@ namespace 传感器监控软件
             {
                 CanshuOutput result = new CanshuOutput();
 
-                CommandPeizhiOUT CommandAdd = new CommandPeizhiOUT(input.dizhimaAdd);
-                byte[] bufferAnswerAdd1 = CommandSendandReceive(CommandAdd.mingling(), 500);
-                result.isSuccess = CommandAdd.jiexi(bufferAnswerAdd1);
+                CommandPeizhiOUT cmd = new CommandPeizhiOUT(input.dizhimaAdd);
+                byte[] bufferAnswer = CommandSendandReceive(cmd.mingling(), 500);
+                result.isSuccess = cmd.jiexi(bufferAnswer);
                 
                 return result;
             }
