@@ -13,7 +13,7 @@ using 传感器监控软件;
 
 namespace SensorMonitor.Tests
 {
-    /// <summary>The command jobs against the sensor stand-in (run under stubs/with-sensor).</summary>
+    /// <summary>The command classes against the sensor stand-in (run under stubs/with-sensor).</summary>
     [Collection("sensor line")]
     public class SensorTests : IDisposable
     {
