@@ -33,7 +33,7 @@ namespace 传感器监控软件
 
                 return buffer;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 return new byte[1];
             }
@@ -258,7 +258,7 @@ namespace 传感器监控软件
                         }    
                     }
                 }
-                catch (Exception ex)
+                catch (Exception)
                 {
                     {
                         return false;
